@@ -1,0 +1,56 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// Same tag-to-damage mapping as for AI, applied to the parent GoatBoss.
+/// </summary>
+public class CatchBulletGoat : MonoBehaviour
+{
+    public GameObject exp;
+    GameObject explosion;
+
+    private void OnTriggerEnter2D(Collider2D other)
+    {
+        if (other.tag == "UZI")
+        {
+            gameObject.transform.parent.gameObject.GetComponent<GoatBoss>().hp -= 10f;
+            Destroy(other.gameObject);
+        }
+        if (other.tag == "AK")
+        {
+            gameObject.transform.parent.gameObject.GetComponent<GoatBoss>().hp -= 25f;
+            Destroy(other.gameObject);
+        }
+        if (other.tag == "RPG")
+        {
+            gameObject.transform.parent.gameObject.GetComponent<GoatBoss>().hp -= 200f;
+            explosion = Instantiate(exp, other.transform.position, other.transform.rotation);
+            Destroy(other.gameObject);
+
+            // The explosion field is shared, so overlapping rockets make both coroutines act on
+            // the latest explosion.
+            StartCoroutine(Explosive());
+        }
+    }
+
+    /// <summary>
+    /// The destroy check sits inside the loop. Once volume reaches 0 the object is destroyed, and
+    /// the loop condition reads a destroyed object.
+    /// </summary>
+    IEnumerator Explosive()
+    {
+        explosion.GetComponent<AudioSource>().Play();
+        yield return new WaitForSeconds(0.2f);
+        explosion.GetComponent<SpriteRenderer>().enabled = false;
+
+        while (explosion.GetComponent<AudioSource>().volume > 0)
+        {
+            explosion.GetComponent<AudioSource>().volume -= 0.1f;
+            yield return new WaitForSeconds(0.1f);
+            if (explosion.GetComponent<AudioSource>().volume <= 0)
+            {
+                Destroy(explosion);
+            }
+        }
+    }
+}

@@ -1,0 +1,41 @@
+using UnityEngine;
+
+public class FloorDetect : MonoBehaviour
+{
+    private void OnTriggerEnter2D(Collider2D collision)
+    {
+
+        // Any contact enables jumping, without the Floor tag check the other two handlers make.
+        transform.parent.GetComponent<PlayerScript>().canjump = true;
+
+        
+    }
+    private void OnTriggerStay2D(Collider2D collision)
+    {
+        if (collision.tag == "Floor")
+        {
+            
+            transform.parent.GetComponent<PlayerScript>().canjump = true;
+
+            
+
+        }
+    }
+
+    private void OnTriggerExit2D(Collider2D collision)
+    {
+        if (collision.tag == "Floor")
+        {
+           
+            // Leaving one Floor collider clears canjump even if another is still touched; Stay
+            // sets it back next physics step.
+            transform.parent.GetComponent<PlayerScript>().canjump = false;
+
+            
+              
+        }
+
+    }
+
+    
+}
