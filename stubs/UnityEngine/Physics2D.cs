@@ -1,0 +1,129 @@
+// Stand-in for the Unity engine (not Unity itself): 2D physics as the scripts rely on it, by the
+// rules under "Physics 2D" in shared/engine.md. No gravity and no pushing apart.
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+
+namespace UnityEngine
+{
+    public enum ForceMode2D { Force, Impulse }
+
+    [Flags]
+    public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2 }
+
+    public class Rigidbody2D : Component
+    {
+        public Vector2 velocity;
+        public float mass = 1;
+        public RigidbodyConstraints2D constraints;
+        internal Vector2? moveTo;
+
+        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) =>
+            velocity += mode == ForceMode2D.Impulse ? force / mass : force / mass * Time.deltaTime;
+
+        public void MovePosition(Vector2 position) => moveTo = position;
+    }
+
+    public class Collider2D : Behaviour
+    {
+        public bool isTrigger;
+        public Vector2 offset;
+
+        internal Rigidbody2D attachedRigidbody
+        {
+            get
+            {
+                for (var t = transform; t != null; t = t.parent)
+                    if (t.GetComponent<Rigidbody2D>() is Rigidbody2D rb) return rb;
+                return null;
+            }
+        }
+    }
+
+    public class BoxCollider2D : Collider2D
+    {
+        public Vector2 size = new Vector2(1, 1);
+    }
+
+    public class Collision2D
+    {
+        public Collider2D collider { get; }
+        public GameObject gameObject => collider.gameObject;
+        public Transform transform => collider.transform;
+        internal Collision2D(Collider2D other) { collider = other; }
+    }
+
+    internal static class Physics2D
+    {
+        // Touching pairs from the last step, with whether the pair is a trigger.
+        internal static Dictionary<(Collider2D, Collider2D), bool> contacts = new Dictionary<(Collider2D, Collider2D), bool>(new PairComparer());
+
+        internal static void Simulate()
+        {
+            var boxes = new List<BoxCollider2D>();
+            foreach (var go in Engine.SceneObjects())
+                foreach (var c in go.components)
+                {
+                    if (c is Rigidbody2D rb)
+                    {
+                        if (rb.moveTo is Vector2 p) rb.transform.position = new Vector3(p.x, p.y, rb.transform.position.z);
+                        rb.moveTo = null;
+                        if ((rb.constraints & RigidbodyConstraints2D.FreezePositionX) != 0) rb.velocity.x = 0;
+                        if ((rb.constraints & RigidbodyConstraints2D.FreezePositionY) != 0) rb.velocity.y = 0;
+                        rb.transform.position += (Vector3)(rb.velocity * Time.deltaTime);
+                    }
+                    if (c is BoxCollider2D box && box.enabled) boxes.Add(box);
+                }
+
+            var now = new Dictionary<(Collider2D, Collider2D), bool>(new PairComparer());
+            for (int i = 0; i < boxes.Count; i++)
+                for (int j = i + 1; j < boxes.Count; j++)
+                {
+                    BoxCollider2D a = boxes[i], b = boxes[j];
+                    Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                    if ((ra is null && rb is null) || ReferenceEquals(ra, rb) || !Overlap(a, b)) continue;
+                    if (a.destroyed || b.destroyed || !a.enabled || !b.enabled) continue;
+                    bool trigger = a.isTrigger || b.isTrigger;
+                    bool entered = !contacts.ContainsKey((a, b));
+                    now[(a, b)] = trigger;
+                    if (trigger && entered) Tell(a, b, "OnTriggerEnter2D");
+                    if (trigger) Tell(a, b, "OnTriggerStay2D");
+                    if (!trigger && entered) Tell(a, b, "OnCollisionEnter2D");
+                }
+            foreach (var pair in contacts)
+                if (pair.Value && !now.ContainsKey(pair.Key)) Tell(pair.Key.Item1, pair.Key.Item2, "OnTriggerExit2D");
+            contacts = now;
+        }
+
+        static bool Overlap(BoxCollider2D a, BoxCollider2D b)
+        {
+            Vector3 pa = a.transform.position, pb = b.transform.position, sa = a.transform.lossyScale, sb = b.transform.lossyScale;
+            float dx = Math.Abs(pa.x + a.offset.x - pb.x - b.offset.x), dy = Math.Abs(pa.y + a.offset.y - pb.y - b.offset.y);
+            return dx <= (Math.Abs(a.size.x * sa.x) + Math.Abs(b.size.x * sb.x)) / 2
+                && dy <= (Math.Abs(a.size.y * sa.y) + Math.Abs(b.size.y * sb.y)) / 2;
+        }
+
+        // Each message goes to every script on both objects, with the other collider.
+        static void Tell(Collider2D a, Collider2D b, string message)
+        {
+            Send(a, b, message);
+            Send(b, a, message);
+        }
+
+        static void Send(Collider2D to, Collider2D other, string message)
+        {
+            if (to.gameObject.destroyed) return;
+            object arg = message == "OnCollisionEnter2D" ? new Collision2D(other) : (object)other;
+            foreach (var c in to.gameObject.components.ToArray())
+                if (c is MonoBehaviour mb && !mb.destroyed) Engine.Send(mb, message, arg);
+        }
+
+        sealed class PairComparer : IEqualityComparer<(Collider2D, Collider2D)>
+        {
+            public bool Equals((Collider2D, Collider2D) x, (Collider2D, Collider2D) y) =>
+                ReferenceEquals(x.Item1, y.Item1) && ReferenceEquals(x.Item2, y.Item2);
+            public int GetHashCode((Collider2D, Collider2D) p) =>
+                RuntimeHelpers.GetHashCode(p.Item1) * 31 + RuntimeHelpers.GetHashCode(p.Item2);
+        }
+    }
+}

@@ -1,0 +1,100 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class EngineTests : GameTest
+{
+    [Fact] // J42, issue 2: the dropper's clones appear one per 0.5 s from 1 s on, near its x
+    public void MainMenuDropperDropsAmmoClones()
+    {
+        var dropper = new GameObject("Dropper");
+        dropper.transform.position = new Vector3(3, 4, 0);
+        dropper.AddComponent<MainMenuDropper>().ammo = Scenes.AmmoBox();
+        Engine.Run(3);
+        var drops = Engine.SceneObjects().Where(go => go.name == "AmmoBox(Clone)").ToArray();
+        Assert.InRange(drops.Length, 4, 5);
+        Assert.All(drops, d => Assert.InRange(d.transform.position.x, 1f, 5f));
+        Assert.All(drops, d => Assert.NotNull(d.GetComponent<PickUp>()));
+    }
+
+    [Fact] // J27, issue 3: a real bullet flies by its velocity into an enemy
+    public void BulletFlyingIntoEnemyHurtsItAndGoes()
+    {
+        Arena();
+        var ai = Enemy(4);
+        var bullet = Object.Instantiate(Find("MainCharacter").GetComponent<PlayerScript>().bullet, new Vector3(0, 0, 0), Quaternion.identity);
+        bullet.name = "UZI";
+        bullet.GetComponent<Rigidbody2D>().velocity = new Vector2(20, 0);
+        Engine.Run(0.3f);
+        Assert.InRange(ai.hp, 22, 24);
+        Assert.True(bullet == null);
+        Assert.Equal(Color.yellow, Popups().Single().color);
+    }
+
+    [Fact] // J34, issue 3: walking into a med kit heals and removes it
+    public void PlayerWalkingIntoMedsIsHealed()
+    {
+        var ps = Arena();
+        var meds = Object.Instantiate(Scenes.Speedster().GetComponent<AI>().meditem, new Vector3(2, 0, 0), Quaternion.identity);
+        ps.Health = 50;
+        Input.SetKey(KeyCode.D, true);
+        Engine.Run(0.4f);
+        Assert.InRange(ps.Health, 80, 81);
+        Assert.True(meds == null);
+    }
+
+    [Fact] // J2, issue 3: Stay keeps canjump while on the floor, Exit clears it on leaving
+    public void FloorDetectStayAndExit()
+    {
+        var ps = Arena();
+        ps.canjump = false;
+        Engine.Step();
+        Assert.True(ps.canjump);
+        ps.transform.position = new Vector3(0, 3, 0);
+        Engine.Step();
+        Assert.False(ps.canjump);
+    }
+
+    [Fact] // J42, issue 4: the Start button fades in, loads FirstScene, fades out, once
+    public void StartButtonLoadsFirstSceneOnce()
+    {
+        Scenes.Register();
+        SceneManager.LoadScene("Menu");
+        Engine.Step();
+        var start = Find("MainMenu").GetComponent<StartLevel>();
+        var black = Find("BlackScreen").GetComponent<CanvasRenderer>();
+        Engine.Step();
+        Assert.True(Find("MainMenu").GetComponent<Animator>().GetBool("Open"));
+        start.nextlevel();
+        Engine.Run(1);
+        Assert.InRange(black.GetAlpha(), 0.4f, 0.6f);
+        start.nextlevel();
+        Engine.Run(1.4f);
+        Assert.Equal("FirstScene", SceneManager.GetActiveScene().name);
+        var player = Find("MainCharacter");
+        Engine.Run(2.5f);
+        Assert.True(black.GetAlpha() <= 0);
+        Assert.Equal("FirstScene", SceneManager.GetActiveScene().name);
+        Assert.True(player != null);
+    }
+
+    [Fact] // engine rules the scripts rest on: Translate in own space, world positions through parents
+    public void TransformRules()
+    {
+        var parent = new GameObject("P");
+        var child = new GameObject("C");
+        child.transform.SetParent(parent.transform);
+        child.transform.position = new Vector3(1, 0, 0);
+        parent.transform.position = new Vector3(5, 0, 0);
+        Assert.Equal(6, child.transform.position.x, 3);
+        parent.transform.rotation = new Quaternion(0, 180, 0, 0);
+        Assert.Equal(180, parent.transform.eulerAngles.y, 1);
+        Assert.Equal(4, child.transform.position.x, 3);
+        parent.transform.Translate(Vector2.left);
+        Assert.Equal(6, parent.transform.position.x, 3);
+        Object.Destroy(child);
+        Engine.Step();
+        Assert.Equal(0, parent.transform.childCount);
+    }
+}
