@@ -66,10 +66,13 @@ namespace UnityEngine
                 {
                     if (c is Rigidbody2D rb)
                     {
-                        if (rb.moveTo is Vector2 p) rb.transform.position = new Vector3(p.x, p.y, rb.transform.position.z);
+                        bool freezeX = (rb.constraints & RigidbodyConstraints2D.FreezePositionX) != 0;
+                        bool freezeY = (rb.constraints & RigidbodyConstraints2D.FreezePositionY) != 0;
+                        Vector3 at = rb.transform.position;
+                        if (rb.moveTo is Vector2 p) rb.transform.position = new Vector3(freezeX ? at.x : p.x, freezeY ? at.y : p.y, at.z);
                         rb.moveTo = null;
-                        if ((rb.constraints & RigidbodyConstraints2D.FreezePositionX) != 0) rb.velocity.x = 0;
-                        if ((rb.constraints & RigidbodyConstraints2D.FreezePositionY) != 0) rb.velocity.y = 0;
+                        if (freezeX) rb.velocity.x = 0;
+                        if (freezeY) rb.velocity.y = 0;
                         rb.transform.position += (Vector3)(rb.velocity * Time.deltaTime);
                     }
                     if (c is BoxCollider2D box && box.enabled) boxes.Add(box);
