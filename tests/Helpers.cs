@@ -68,3 +68,65 @@ public abstract class GameTest
 
     protected static Text[] Popups() => All<TextFloat>().Select(t => t.damageText).ToArray();
 }
+
+/// <summary>Rigs for the scenes the example does not build: boars, walkers and talking NPCs.</summary>
+public abstract class WorldTest : GameTest
+{
+    protected static SpawnBoars BoarPen()
+    {
+        var boar = Scenes.Make("Boar", null, "Enemy");
+        boar.AddComponent<Animator>();
+        Scenes.Box(boar, 2, 1, false);
+        var body = Scenes.Make("Body", boar);
+        body.AddComponent<SpriteRenderer>();
+        body.AddComponent<BoarScript>();
+        var bite = Scenes.Make("Bite", body);
+        Scenes.Box(bite, 1, 1, true);
+        bite.AddComponent<BoarDamageScript>();
+        Resources.Add("Boar", Engine.Prefab(boar));
+        var pen = Scenes.Make("Boars").AddComponent<SpawnBoars>();
+        pen.targ = new[] { Scenes.Make("Target1", pen.gameObject, "Untagged", -5).transform, Scenes.Make("Target2", pen.gameObject, "Untagged", 5).transform };
+        return pen;
+    }
+
+    protected static T Walker<T>(params float[] targets) where T : MonoBehaviour
+    {
+        var go = Scenes.Make(typeof(T).Name, null, "Enemy", (targets[0] + targets[1]) / 2, 1);
+        go.AddComponent<Rigidbody2D>();
+        Scenes.Box(go, 1, 1, false);
+        go.AddComponent<Animator>();
+        var walker = go.AddComponent<T>();
+        var list = (System.Collections.Generic.List<Transform>)typeof(T).GetField("target").GetValue(walker);
+        foreach (float x in targets) list.Add(Scenes.Make("T" + x, null, "Untagged", x).transform);
+        return walker;
+    }
+
+    protected static DialogueTrigger Npc(string name, float x, params string[] sentences)
+    {
+        var npc = Scenes.Make(name, null, name == "Sivrin" ? "Sivrin" : "Untagged", x);
+        var range = Scenes.Make("Range", npc);
+        Scenes.Box(range, 4, 2, true);
+        var trigger = range.AddComponent<DialogueTrigger>();
+        trigger.dialogue = new Dialogue { name = name };
+        trigger.dialogue.sentences.AddRange(sentences);
+        trigger.characterimg = Scenes.Ui<Image>(name + "Image", null, false);
+        trigger.interact = Scenes.Ui<Text>(name + "Interact", null, false);
+        return trigger;
+    }
+
+    protected static GameObject Explosion()
+    {
+        var exp = Scenes.Make("Explosion");
+        exp.AddComponent<SpriteRenderer>();
+        exp.AddComponent<AudioSource>();
+        return Engine.Prefab(exp);
+    }
+
+    protected static GameObject Shot(string tag, float x, float y = 0, string name = "Shot")
+    {
+        var shot = Scenes.Make(name, null, tag, x, y);
+        shot.AddComponent<Rigidbody2D>();
+        Scenes.Box(shot, 0.3f, 0.3f, true);
+        return shot;
+    }
+}
