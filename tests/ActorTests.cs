@@ -213,6 +213,7 @@ public class ActorTests : WorldTest
         var villager = Walker<MuslimAIScript>(6, 14);
         Engine.Step();
         Assert.InRange(villager.speed, 1, 2);
+        villager.speed = 2;
         Patrols(villager.transform);
     }
 
