@@ -338,7 +338,7 @@ public class HudTests : WorldTest
         cam.ui = Scenes.Make("UI");
         var leaves = Scenes.Ui<Canvas>("Leaves", cam.ui);
         var school = Scenes.Make("SchoolCam").AddComponent<SchoolCamera>();
-        (school.minX, school.maxX, school.YZ, school.character) = (new Vector3(-2, 0), new Vector3(2, 0), new Vector3(0, 4, -10), ps.transform);
+        (school.minX, school.maxX, school.YZ, school.character) = (new Vector3(-2, 0, 0), new Vector3(2, 0, 0), new Vector3(0, 4, -10), ps.transform);
         var layer = Scenes.Make("Hills").transform;
         layer.position = new Vector3(0, 0, -2);
         var parallax = Scenes.Make("Parallax").AddComponent<Parallaxing>();

@@ -52,7 +52,7 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public float orthographicSize = 5;
+        internal float orthographicSize = 5;
 
         /// <summary>The first enabled camera tagged "MainCamera".</summary>
         public static Camera main

@@ -14,7 +14,7 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float mass = 1;
+        internal float mass = 1;
         public RigidbodyConstraints2D constraints;
         internal Vector2? moveTo;
 
