@@ -35,13 +35,14 @@ static class Program
             if (words.Length > 1 && float.TryParse(words[^1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) keys.RemoveAt(keys.Count - 1);
             else seconds = 1;
             Input.mousePosition = new Vector3(Screen.width, Screen.height / 2f, 0);
+            // The keys are let go for the step's last frame, so that each line is a press of its own.
             foreach (var key in keys) Press(key, true);
             for (int i = (int)Math.Round(seconds / Time.deltaTime); i > 0 && !quit; i--)
             {
+                if (i == 1) foreach (var key in keys) Press(key, false);
                 Engine.Step();
                 Input.SetAxis("Mouse ScrollWheel", 0);
             }
-            foreach (var key in keys) Press(key, false);
             Console.WriteLine(Status());
         }
     }

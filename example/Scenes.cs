@@ -89,6 +89,9 @@ public static class Scenes
         waves.bossdropper = Make("BossDropper", null, "Untagged", 12, 0);
         waves.goatboss = GoatBoss(inventory.gameObject);
 
+        // The goat boss's death moves these two on a dialogue stage, found by name.
+        foreach (var npc in new[] { "Sivrin", "MerchantCharacter" })
+            Make("Talk", Make(npc, null, npc == "Sivrin" ? "Sivrin" : "Untagged", 60)).AddComponent<DialogueTrigger>().dialogue = new Dialogue { name = npc };
         var spawn = Make("Spawn", null, "Untagged", 15, 0).AddComponent<Spawn>();
         spawn.gm = gm;
         spawn.enemy = Speedster();

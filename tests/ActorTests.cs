@@ -253,8 +253,6 @@ public class ActorTests : WorldTest
     GoatBoss Boss(out PlayerScript ps)
     {
         ps = Arena();
-        Npc("Sivrin", 40, "Hi.");
-        Npc("MerchantCharacter", 50, "Hi.");
         var boss = Object.Instantiate(Find("_GM").GetComponent<Waves>().goatboss, new Vector3(12, 0, 0), Quaternion.identity).GetComponent<GoatBoss>();
         Engine.Step();
         return boss;

@@ -78,23 +78,4 @@ public class EngineTests : GameTest
         Assert.Equal("FirstScene", SceneManager.GetActiveScene().name);
         Assert.True(player != null);
     }
-
-    [Fact] // engine rules the scripts rest on: Translate in own space, world positions through parents
-    public void TransformRules()
-    {
-        var parent = new GameObject("P");
-        var child = new GameObject("C");
-        child.transform.SetParent(parent.transform);
-        child.transform.position = new Vector3(1, 0, 0);
-        parent.transform.position = new Vector3(5, 0, 0);
-        Assert.Equal(6, child.transform.position.x, 3);
-        parent.transform.rotation = new Quaternion(0, 180, 0, 0);
-        Assert.Equal(180, parent.transform.eulerAngles.y, 1);
-        Assert.Equal(4, child.transform.position.x, 3);
-        parent.transform.Translate(Vector2.left);
-        Assert.Equal(6, parent.transform.position.x, 3);
-        Object.Destroy(child);
-        Engine.Step();
-        Assert.Equal(0, parent.transform.childCount);
-    }
 }

@@ -101,7 +101,7 @@ public class TalkTests : WorldTest
     public void GoatQuestPaysForFiveGoats()
     {
         var ps = Arena();
-        var sivrin = Npc("Sivrin", 60, "Hi.");
+        var sivrin = Find("Sivrin").GetComponentInChildren<DialogueTrigger>();
         var imam = Npc("Imam", 70, "Hi.");
         var pen = Scenes.Make("Goats");
         var turnIn = Scenes.Make("TurnIn", pen, "Untagged", 20);
