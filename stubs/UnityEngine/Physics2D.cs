@@ -60,7 +60,7 @@ namespace UnityEngine
 
         internal static void Simulate()
         {
-            var boxes = new List<BoxCollider2D>();
+            var boxes = new List<(BoxCollider2D box, Rigidbody2D body)>();
             foreach (var go in Engine.SceneObjects())
                 foreach (var c in go.components)
                 {
@@ -75,15 +75,17 @@ namespace UnityEngine
                         if (freezeY) rb.velocity.y = 0;
                         rb.transform.position += (Vector3)(rb.velocity * Time.deltaTime);
                     }
-                    if (c is BoxCollider2D box && box.enabled) boxes.Add(box);
+                    if (c is BoxCollider2D box && box.enabled) boxes.Add((box, null));
                 }
 
+            // Bodies are looked up after the moves above, once for each collider.
+            for (int i = 0; i < boxes.Count; i++) boxes[i] = (boxes[i].box, boxes[i].box.attachedRigidbody);
             var now = new Dictionary<(Collider2D, Collider2D), bool>(new PairComparer());
             for (int i = 0; i < boxes.Count; i++)
                 for (int j = i + 1; j < boxes.Count; j++)
                 {
-                    BoxCollider2D a = boxes[i], b = boxes[j];
-                    Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                    var (a, ra) = boxes[i];
+                    var (b, rb) = boxes[j];
                     if ((ra is null && rb is null) || ReferenceEquals(ra, rb) || !Overlap(a, b)) continue;
                     if (a.destroyed || b.destroyed || !a.enabled || !b.enabled) continue;
                     bool trigger = a.isTrigger || b.isTrigger;
