@@ -152,7 +152,7 @@ public static class Scenes
 
         var bullet = Make("Bullet");
         bullet.AddComponent<SpriteRenderer>();
-        bullet.AddComponent<Rigidbody2D>();
+        bullet.AddComponent<Rigidbody2D>().gravityScale = 0;
         Box(bullet, 0.3f, 0.3f, true);
         bullet.AddComponent<BulletScript>();
         ps.bullet = Engine.Prefab(bullet);
@@ -196,6 +196,7 @@ public static class Scenes
         var boss = Make("GoatBoss", null, "Boss");
         boss.AddComponent<SpriteRenderer>();
         Box(boss, 3, 3, false);
+        boss.AddComponent<Rigidbody2D>();
         boss.AddComponent<Animator>();
         boss.AddComponent<AudioSource>();
         Make("Targ", boss, "Untagged", -4, 0);
@@ -214,6 +215,7 @@ public static class Scenes
         var grenade = Make("Grenade");
         grenade.AddComponent<SpriteRenderer>();
         grenade.AddComponent<Rigidbody2D>();
+        Box(grenade, 0.3f, 0.3f, false);
         Make("Explosion", grenade).AddComponent<SpriteRenderer>().enabled = false;
         var trigger = Make("GameObject", grenade);
         trigger.AddComponent<GrenadeTrigger>();

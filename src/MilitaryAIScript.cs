@@ -36,7 +36,7 @@ public class MilitaryAIScript : MonoBehaviour
         }
             
         GetComponent<Animator>().SetFloat("Speed", speed);
-        if (hp > 1f)
+        if (hp >= 1f)
         {
             // Exact x equality is needed to move to the next point; MoveTowards can land exactly
             // on the target.

@@ -21,7 +21,7 @@ public class SchoolCamera : MonoBehaviour
         {
             transform.position = new Vector3(character.position.x, YZ.y, YZ.z);
         }
-        else if (character.position.x < maxX.x && character.position.x < minX.x)
+        else if (character.position.x < maxX.x && character.position.x <= minX.x)
         {
             transform.position = new Vector3(minX.x, YZ.y, YZ.z);
         }

@@ -140,11 +140,10 @@ public class ActorTests : WorldTest
         var pen = BoarPen();
         Engine.Step();
         var boar = pen.transform.GetChild(2).GetChild(0).GetComponent<BoarScript>();
-        boar.transform.parent.position = new Vector3(0, -2.5f, 0);
-        ps.transform.position = new Vector3(-0.5f, -2.5f, 0);
+        boar.transform.parent.position = new Vector3(0, 0, 0);
         boar.hp = 200;
         Engine.Run(0.1f);
-        ps.transform.position = new Vector3(-20, -2.5f, 0);
+        ps.transform.position = new Vector3(-20, 0, 0);
         Engine.Run(0.4f);
         Assert.Equal(100, ps.Health);
         ps.transform.position = boar.transform.position;
@@ -177,7 +176,7 @@ public class ActorTests : WorldTest
         {
             Engine.Step();
             float x = walker.position.x;
-            Assert.Equal(1, walker.position.y);
+            Assert.Equal(0, walker.position.y, 3);
             min = System.Math.Min(min, x);
             max = System.Math.Max(max, x);
         }
@@ -200,6 +199,11 @@ public class ActorTests : WorldTest
         soldier.hp = 40;
         Engine.Step();
         Assert.Equal(5, soldier.speed);
+        soldier.hp = 1;
+        Engine.Step();
+        x = soldier.transform.position.x;
+        Engine.Step();
+        Assert.NotEqual(x, soldier.transform.position.x);
         soldier.hp = 0;
         Engine.Step();
         Assert.False(soldier.GetComponent<BoxCollider2D>().enabled);
@@ -243,11 +247,11 @@ public class ActorTests : WorldTest
         Engine.Step();
         Assert.InRange(goat.speed, 3, 5);
         Patrols(goat.transform);
-        goat.transform.position = new Vector3(6, 1, 0);
+        goat.transform.position = new Vector3(6, 0, 0);
         goat.Capture();
         Engine.Run(2);
         Assert.InRange(goat.transform.position.x, 0, 0.3f);
-        Assert.Equal(1, goat.transform.position.y);
+        Assert.Equal(0, goat.transform.position.y, 3);
     }
 
     GoatBoss Boss(out PlayerScript ps)
@@ -271,7 +275,12 @@ public class ActorTests : WorldTest
         Engine.Run(1);
         var grenades = All<Rigidbody2D>().Where(r => r.name == "Grenade(Clone)").ToArray();
         Assert.True(grenades.Length >= 2);
-        Assert.All(grenades, g => Assert.True(g.velocity.x < 0 && g.velocity.y > 0));
+        Assert.All(grenades, g => Assert.True(g.velocity.x < 0));
+        while (All<Rigidbody2D>().Count(r => r.name == "Grenade(Clone)") == grenades.Length) Engine.Step();
+        var newest = All<Rigidbody2D>().Last(r => r.name == "Grenade(Clone)");
+        float vy = newest.velocity.y;
+        Engine.Step();
+        Assert.InRange(newest.velocity.y, 0, vy - 0.1f);
         boss.hp = 49;
         Engine.Run(0.6f);
         int thrown = All<Rigidbody2D>().Count(r => r.name == "Grenade(Clone)");

@@ -76,7 +76,7 @@ public abstract class WorldTest : GameTest
     {
         var boar = Scenes.Make("Boar", null, "Enemy");
         boar.AddComponent<Animator>();
-        Scenes.Box(boar, 2, 1, false);
+        Scenes.Box(boar, 2, 1, true);
         var body = Scenes.Make("Body", boar);
         body.AddComponent<SpriteRenderer>();
         body.AddComponent<BoarScript>();
@@ -91,9 +91,10 @@ public abstract class WorldTest : GameTest
 
     protected static T Walker<T>(params float[] targets) where T : MonoBehaviour
     {
-        var go = Scenes.Make(typeof(T).Name, null, "Enemy", (targets[0] + targets[1]) / 2, 1);
+        Scenes.Box(Scenes.Make("Floor", null, "Floor", 0, -1.5f), 400, 1, false);
+        var go = Scenes.Make(typeof(T).Name, null, "Enemy", (targets[0] + targets[1]) / 2);
         go.AddComponent<Rigidbody2D>();
-        Scenes.Box(go, 1, 1, false);
+        Scenes.Box(go, 1, 2, false);
         go.AddComponent<Animator>();
         var walker = go.AddComponent<T>();
         var list = (System.Collections.Generic.List<Transform>)typeof(T).GetField("target").GetValue(walker);

@@ -315,7 +315,7 @@ public class HudTests : WorldTest
         enter.gameObject.AddComponent<TextFollowPlr>();
         Engine.Step();
         Assert.False(enter.enabled);
-        ps.transform.position = new Vector3(3, 2, 0);
+        ps.transform.position = new Vector3(3, 0, 0);
         bool[] states = new bool[5];
         for (int i = 0; i < 5; i++)
         {
@@ -324,7 +324,7 @@ public class HudTests : WorldTest
         }
         Assert.Equal(new[] { false, true, false, true, true }, states);
         Assert.Equal(3, label.transform.position.x);
-        Assert.Equal(3, label.transform.position.y);
+        Assert.Equal(1, label.transform.position.y, 3);
         Engine.Run(8);
         Assert.True(light.enabled);
     }
@@ -361,5 +361,8 @@ public class HudTests : WorldTest
         ps.transform.position = new Vector3(1, 0, 0);
         Engine.Step();
         Assert.Equal(1, school.transform.position.x);
+        ps.transform.position = new Vector3(-2, 0, 0);
+        Engine.Step();
+        Assert.Equal(-2, school.transform.position.x);
     }
 }

@@ -35,17 +35,30 @@ public class PlayerTests : GameTest
         var rb = ps.GetComponent<Rigidbody2D>();
         Assert.True(ps.canjump);
         Tap(KeyCode.W);
-        Assert.Equal(5, rb.velocity.y, 3);
+        Assert.InRange(rb.velocity.y, 4.5f, 5);
         Assert.True(ps.GetComponent<Animator>().GetBool("Jump"));
         Frames(3);
         Assert.False(ps.canjump);
         Tap(KeyCode.W);
-        Assert.Equal(5, rb.velocity.y, 3);
-        rb.velocity = new Vector2();
-        ps.transform.position = new Vector3(0, 0, 0);
-        Engine.Step();
-        Assert.True(ps.canjump);
+        Assert.InRange(rb.velocity.y, 3, 4);
+    }
+
+    [Fact] // J2 through the arena: the jump comes down on the Floor, and W jumps again
+    public void JumpLandsAndJumpsAgain()
+    {
+        var ps = Arena();
+        Tap(KeyCode.W);
+        float top = 0;
+        for (int i = 0; i < 58; i++)
+        {
+            Engine.Step();
+            top = System.Math.Max(top, ps.transform.position.y);
+        }
+        Assert.InRange(top, 1, 1.3f);
+        Assert.Equal(0, ps.transform.position.y, 2);
         Assert.False(ps.GetComponent<Animator>().GetBool("Jump"));
+        Tap(KeyCode.W);
+        Assert.True(ps.transform.position.y > 0.05f);
     }
 
     [Fact] // J3: the menu opens, blocks fire, and closes every child
@@ -236,6 +249,7 @@ public class PlayerTests : GameTest
     public void ExplodeKnocksBackWithCooldown()
     {
         var ps = HoldingJarnror();
+        Object.Destroy(Find("_GM").GetComponent<Waves>());
         var right = Enemy(3);
         var left = Enemy(-3);
         var boss = Enemy(2);
@@ -296,7 +310,7 @@ public class PlayerTests : GameTest
         Engine.Run(0.2f);
         Assert.Equal(-10, ai.hp);
         ps.KickOff();
-        var pupil = Enemy(1.2f);
+        var pupil = Enemy(0.3f);
         Object.Destroy(pupil.GetComponent<AI>());
         Scenes.Make("HitBox", pupil.gameObject).AddComponent<CatchBulletStudent>().HP = 50;
         Engine.Step();

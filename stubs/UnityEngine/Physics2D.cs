@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (not Unity itself): 2D physics as the scripts rely on it, by the
-// rules under "Physics 2D" in shared/engine.md. No gravity and no pushing apart.
+// rules under "Physics 2D" in shared/engine.md: gravity, and static boxes that stop a body. No
+// friction, no rotation, and bodies never push each other apart.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -14,6 +15,7 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
+        public float gravityScale = 1;
         internal float mass = 1;
         public RigidbodyConstraints2D constraints;
         internal Vector2? moveTo;
@@ -71,6 +73,7 @@ namespace UnityEngine
                         Vector3 at = rb.transform.position;
                         if (rb.moveTo is Vector2 p) rb.transform.position = new Vector3(freezeX ? at.x : p.x, freezeY ? at.y : p.y, at.z);
                         rb.moveTo = null;
+                        rb.velocity.y -= 9.81f * rb.gravityScale * Time.deltaTime;
                         if (freezeX) rb.velocity.x = 0;
                         if (freezeY) rb.velocity.y = 0;
                         rb.transform.position += (Vector3)(rb.velocity * Time.deltaTime);
@@ -80,6 +83,25 @@ namespace UnityEngine
 
             // Bodies are looked up after the moves above, once for each collider.
             for (int i = 0; i < boxes.Count; i++) boxes[i] = (boxes[i].box, boxes[i].box.attachedRigidbody);
+            // A body's solid box is put back out of each solid box of no body along the axis it
+            // reaches in less, and loses its velocity along that axis.
+            foreach (var (a, ra) in boxes)
+                foreach (var (b, rb) in boxes)
+                {
+                    if (ra is null || rb != null || a.isTrigger || b.isTrigger) continue;
+                    Vector2 depth = Depth(a, b, out Vector2 apart);
+                    if (depth.x <= 0 || depth.y <= 0) continue;
+                    if (depth.x < depth.y)
+                    {
+                        ra.transform.position += new Vector3(apart.x < 0 ? -depth.x : depth.x, 0, 0);
+                        ra.velocity.x = 0;
+                    }
+                    else
+                    {
+                        ra.transform.position += new Vector3(0, apart.y < 0 ? -depth.y : depth.y, 0);
+                        ra.velocity.y = 0;
+                    }
+                }
             var now = new Dictionary<(Collider2D, Collider2D), bool>(new PairComparer());
             for (int i = 0; i < boxes.Count; i++)
                 for (int j = i + 1; j < boxes.Count; j++)
@@ -100,12 +122,21 @@ namespace UnityEngine
             contacts = now;
         }
 
+        // Touching counts as overlapping, within rounding, so a body put back out stays in contact.
         static bool Overlap(BoxCollider2D a, BoxCollider2D b)
         {
+            Vector2 depth = Depth(a, b, out _);
+            return depth.x >= -0.0001f && depth.y >= -0.0001f;
+        }
+
+        // How far two boxes reach into each other on each axis (negative when apart), and a's
+        // centre less b's.
+        static Vector2 Depth(BoxCollider2D a, BoxCollider2D b, out Vector2 apart)
+        {
             Vector3 pa = a.transform.position, pb = b.transform.position, sa = a.transform.lossyScale, sb = b.transform.lossyScale;
-            float dx = Math.Abs(pa.x + a.offset.x - pb.x - b.offset.x), dy = Math.Abs(pa.y + a.offset.y - pb.y - b.offset.y);
-            return dx <= (Math.Abs(a.size.x * sa.x) + Math.Abs(b.size.x * sb.x)) / 2
-                && dy <= (Math.Abs(a.size.y * sa.y) + Math.Abs(b.size.y * sb.y)) / 2;
+            apart = new Vector2(pa.x + a.offset.x - pb.x - b.offset.x, pa.y + a.offset.y - pb.y - b.offset.y);
+            return new Vector2((Math.Abs(a.size.x * sa.x) + Math.Abs(b.size.x * sb.x)) / 2 - Math.Abs(apart.x),
+                (Math.Abs(a.size.y * sa.y) + Math.Abs(b.size.y * sb.y)) / 2 - Math.Abs(apart.y));
         }
 
         // Each message goes to every script on both objects, with the other collider.
