@@ -56,6 +56,7 @@ public static class Scenes
         var ammo = Make("AmmoBox");
         ammo.AddComponent<SpriteRenderer>();
         Box(ammo, 0.5f, 0.5f, false);
+        ammo.AddComponent<Rigidbody2D>();
         ammo.AddComponent<PickUp>();
         return Engine.Prefab(ammo);
     }
@@ -186,6 +187,7 @@ public static class Scenes
         var meds = Make("Meds");
         meds.AddComponent<SpriteRenderer>();
         Box(meds, 0.5f, 0.5f, false);
+        meds.AddComponent<Rigidbody2D>();
         meds.AddComponent<PickupMEDS>().reward = 30;
         ai.meditem = Engine.Prefab(meds);
         return Engine.Prefab(enemy);

@@ -5,13 +5,15 @@ using Xunit;
 
 public class EngineTests : GameTest
 {
-    [Fact] // J42, issue 2: the dropper's clones appear one per 0.5 s from 1 s on, near its x
+    [Fact] // J42, issues 2 and 15: the dropper's clones appear one per 0.5 s from 1 s on, near its x, and fall
     public void MainMenuDropperDropsAmmoClones()
     {
         var dropper = new GameObject("Dropper");
         dropper.transform.position = new Vector3(3, 4, 0);
         dropper.AddComponent<MainMenuDropper>().ammo = Scenes.AmmoBox();
-        Engine.Run(3);
+        Engine.Run(2.05f);
+        Assert.True(GameObject.Find("AmmoBox(Clone)").transform.position.y < 4);
+        Engine.Run(0.95f);
         var drops = Engine.SceneObjects().Where(go => go.name == "AmmoBox(Clone)").ToArray();
         Assert.InRange(drops.Length, 4, 5);
         Assert.All(drops, d => Assert.InRange(d.transform.position.x, 1f, 5f));

@@ -254,17 +254,20 @@ public class HudTests : WorldTest
         Assert.Equal(9, shop.inventory.GetComponent<Inventory>().money);
     }
 
-    [Fact] // J34: an ammo box fills one slot; a med kit heals at most to maxHP
+    [Fact] // J34, issue 15: an ammo box lands, the player walks into it and it fills one slot; a med kit heals at most to maxHP
     public void PickupsFillAmmoAndCapHealing()
     {
         var ps = Arena();
-        var box = Object.Instantiate(Scenes.AmmoBox(), new Vector3(0, 0, 0), Quaternion.identity);
-        Engine.Step();
+        var box = Object.Instantiate(Scenes.AmmoBox(), new Vector3(2, 0, 0), Quaternion.identity);
+        Engine.Run(1);
+        Assert.Equal(-0.75f, box.transform.position.y, 3);
+        Input.SetKey(KeyCode.D, true);
+        Engine.Run(0.5f);
         var gained = ps.maxammo.Zip(new float[] { 100, 60, 3 }, (now, before) => now - before).ToArray();
         Assert.Contains(string.Join(",", gained), new[] { "70,0,0", "0,60,0", "0,0,3" });
         Assert.True(box == null);
         ps.Health = 90;
-        Object.Instantiate(Scenes.Speedster().GetComponent<AI>().meditem, new Vector3(0, 0, 0), Quaternion.identity);
+        Object.Instantiate(Scenes.Speedster().GetComponent<AI>().meditem, ps.transform.position, Quaternion.identity);
         Engine.Step();
         Assert.Equal(100, ps.Health);
     }
