@@ -41,6 +41,8 @@ public class BoarScript : MonoBehaviour {
             Canvas Inv = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerScript>().inventory;
             Inv.GetComponent<Inventory>().items[5]++;
             this.enabled = false;
+            attack = false;
+            return;
         }
 
         if (hp > 0 && attack == false)
@@ -82,17 +84,16 @@ public class BoarScript : MonoBehaviour {
             }
 
             // Every 2 s, checks the recorded integer x positions. Repeated equal values mean the
-            // boar is stuck, so it switches to the next waypoint. Index 0 and 1 are skipped
-            // because of the i - 1 > 0 test.
+            // boar is stuck, so it switches to the next waypoint.
             if (time < Time.time)
             {
                 for (int i = 0; i < lastpos.Count; i++)
                 {
-                    if (i - 1 > 0 && lastpos[i] == lastpos[i - 1])
+                    if (i - 1 >= 0 && lastpos[i] == lastpos[i - 1])
                     {
                         turn = true;
                     }
-                    else if (i - 1 > 0)
+                    else if (i - 1 >= 0)
                     {
                         turn = false;
                         lastpos.Clear();
@@ -136,8 +137,7 @@ public class BoarScript : MonoBehaviour {
 
         }
 
-        // Any damage triggers the check. attack ends up reflecting only the last target in the
-        // list, since each pass of the loop overwrites it.
+        // Any damage triggers the check. The boar attacks unless the player is past every target.
         if (hp < 250)
         {
             speed = 0.007f;
@@ -151,6 +151,7 @@ public class BoarScript : MonoBehaviour {
                 else
                 {
                     attack = true;
+                    break;
                 }
             }
 

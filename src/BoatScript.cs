@@ -24,7 +24,7 @@ public class BoatScript : MonoBehaviour {
         // Exact float equality is reachable because MoveTowards lands exactly on its goal.
         if (transform.position.x != target[current].position.x)
         {
-            transform.rotation = new Quaternion(0, transform.rotation.y, 0, 0);
+            transform.rotation = new Quaternion(0, transform.rotation.y, 0, transform.rotation.w);
             Vector3 pos = new Vector3(target[current].position.x, transform.position.y, transform.position.z);
             Vector3 next = Vector3.MoveTowards(transform.position, pos, speed * Time.deltaTime);
             GetComponent<Rigidbody2D>().MovePosition(next);
@@ -35,7 +35,7 @@ public class BoatScript : MonoBehaviour {
             }
             else
             {
-                transform.rotation = new Quaternion(0, 0, 0, 0);
+                transform.rotation = Quaternion.identity;
             }
 
         }
@@ -51,11 +51,11 @@ public class BoatScript : MonoBehaviour {
         {
             for (int i = 0; i < lastpos.Count; i++)
             {
-                if (i - 1 > 0 && lastpos[i] == lastpos[i - 1])
+                if (i - 1 >= 0 && lastpos[i] == lastpos[i - 1])
                 {
                     turn = true;
                 }
-                else if (i - 1 > 0)
+                else if (i - 1 >= 0)
                 {
                     turn = false;
                     lastpos.Clear();

@@ -30,6 +30,8 @@ public class GoatBoss : MonoBehaviour
 
     private bool activated2;
 
+    private bool charging;
+
     public GameObject merchant;
     public GameObject inv;
 
@@ -69,14 +71,14 @@ public class GoatBoss : MonoBehaviour
 
     void Update()
     {
-        // Runs every frame; Shoot and Charge guard or repeat themselves, so starting them each
-        // frame stacks coroutines.
+        // Runs every frame; Shoot guards itself and charging keeps Charge to one run, so starting
+        // them here never stacks coroutines.
         if (goat.transform.position.x <= finalpos.x && hp > nextstage)
         {
             StartCoroutine(Shoot());
         }
 
-        else if(hp <= nextstage)
+        else if(hp <= nextstage && !charging)
         {
             StartCoroutine(Charge());
         }
@@ -95,6 +97,7 @@ public class GoatBoss : MonoBehaviour
     /// </summary>
     IEnumerator Charge()
     {
+        charging = true;
         goat.transform.Find("Overlay").gameObject.GetComponent<SpriteRenderer>().enabled = false;
 
 
@@ -137,9 +140,8 @@ public class GoatBoss : MonoBehaviour
     {
         while (goat.transform.position.x > finalpos.x)
         {
-            // The step grows with Time.time, so the later the scene starts, the faster the
-            // approach.
-            goat.transform.position += new Vector3( -speed * Time.time ,0,0);
+            // Such short waits end on the next frame, so the boss walks speed units per frame.
+            goat.transform.position += new Vector3( -speed ,0,0);
 
             yield return new WaitForSeconds(0.005f);
         }
@@ -236,8 +238,8 @@ public class GoatBoss : MonoBehaviour
             {
                 yield return new WaitForSeconds(0.5f);
                 float force;
-                // Whole numbers 150 to 899; scaled by Time.deltaTime the launch speed depends on
-                // frame time.
+                // Whole numbers 150 to 899, scaled by the fixed time step, so the launch speed
+                // does not depend on frame time.
                 force = Random.Range(150, 900);
 
                
@@ -245,7 +247,7 @@ public class GoatBoss : MonoBehaviour
 
                 GameObject grenade1 = Instantiate(grenade, spawn.transform.position, spawn.transform.rotation);
 
-                grenade1.GetComponent<Rigidbody2D>().velocity = (target - transform.position).normalized * force * Time.deltaTime;
+                grenade1.GetComponent<Rigidbody2D>().velocity = (target - transform.position).normalized * force * Time.fixedDeltaTime;
 
                 grenade1.transform.Find("GameObject").GetComponent<GrenadeTrigger>().Trigger();
 

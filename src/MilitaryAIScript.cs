@@ -42,13 +42,13 @@ public class MilitaryAIScript : MonoBehaviour
             // on the target.
             if (transform.position.x != target[current].position.x)
             {
-                transform.rotation = new Quaternion(0, transform.rotation.y, 0, 0);
+                transform.rotation = new Quaternion(0, transform.rotation.y, 0, transform.rotation.w);
                 Vector3 pos = new Vector3(target[current].position.x, ypos, transform.position.z);
                 Vector3 newpos = Vector3.MoveTowards(transform.position, pos, speed * Time.deltaTime);
                 GetComponent<Rigidbody2D>().MovePosition(newpos);
                 if (transform.position.x - target[current].position.x < 0)
                 {
-                    transform.rotation = new Quaternion(0, 0, 0, 0);
+                    transform.rotation = Quaternion.identity;
                 }
                 else
                 {
@@ -66,11 +66,11 @@ public class MilitaryAIScript : MonoBehaviour
             {
                 for (int i = 0; i < lastpos.Count; i++)
                 {
-                    if (i - 1 > 0 && lastpos[i] == lastpos[i - 1])
+                    if (i - 1 >= 0 && lastpos[i] == lastpos[i - 1])
                     {
                         turn = true;
                     }
-                    else if (i - 1 > 0)
+                    else if (i - 1 >= 0)
                     {
                         turn = false;
                         lastpos.Clear();

@@ -27,13 +27,13 @@ public class MuslimAIScript : MonoBehaviour
         // Only x is chased; y keeps the current height, so gravity can still act.
         if (transform.position.x != target[current].position.x)
         {
-            transform.rotation = new Quaternion(0, transform.rotation.y, 0, 0);
+            transform.rotation = new Quaternion(0, transform.rotation.y, 0, transform.rotation.w);
             Vector3 pos = new Vector3(target[current].position.x, transform.position.y, transform.position.z);
             Vector3 newpos = Vector3.MoveTowards(transform.position, pos, speed * Time.deltaTime);
             GetComponent<Rigidbody2D>().MovePosition(newpos);
             if (transform.position.x - target[current].position.x < 0)
             {
-                transform.rotation = new Quaternion(0, 0, 0, 0);
+                transform.rotation = Quaternion.identity;
             }
             else
             {
@@ -50,11 +50,11 @@ public class MuslimAIScript : MonoBehaviour
         {
             for (int i = 0; i < lastpos.Count; i++)
             {
-                if(i - 1 >  0 && lastpos[i] == lastpos[i - 1])
+                if(i - 1 >= 0 && lastpos[i] == lastpos[i - 1])
                 {
                     turn = true;
                 }
-                else if(i - 1 > 0)
+                else if(i - 1 >= 0)
                 {
                     turn = false;
                     lastpos.Clear();

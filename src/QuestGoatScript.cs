@@ -29,7 +29,7 @@ public class QuestGoatScript : MonoBehaviour
             // within one step.
             if (transform.position.x != target[current].position.x)
             {
-                transform.rotation = new Quaternion(0, transform.rotation.y, 0, 0);
+                transform.rotation = new Quaternion(0, transform.rotation.y, 0, transform.rotation.w);
                 Vector3 temp = new Vector3(target[current].position.x, transform.position.y, transform.position.z);
                 Vector3 position = Vector3.MoveTowards(transform.position, temp, speed * Time.deltaTime);
 
@@ -41,7 +41,7 @@ public class QuestGoatScript : MonoBehaviour
                 }
                 else
                 {
-                    transform.rotation = new Quaternion(0, 0, 0, 0);
+                    transform.rotation = Quaternion.identity;
                 }
 
 
@@ -56,14 +56,13 @@ public class QuestGoatScript : MonoBehaviour
                 for (int j = 0; j < lastpos.Count; j++)
                 {
 
-                    // Since the check is j-1 > 0, index 0 is never compared. The first differing
-                    // pair clears the history. A turn happens only when every sampled whole-x
-                    // position matched, meaning it was stuck for about one second.
-                    if (j - 1 > 0 && lastpos[j] == lastpos[j - 1])
+                    // The first differing pair clears the history. A turn happens only when every
+                    // sampled whole-x position matched, meaning it was stuck for about one second.
+                    if (j - 1 >= 0 && lastpos[j] == lastpos[j - 1])
                     {
                         turn = true;
                     }
-                    else if (j - 1 > 0)
+                    else if (j - 1 >= 0)
                     {
                         turn = false;
                         lastpos.Clear();
@@ -105,7 +104,7 @@ public class QuestGoatScript : MonoBehaviour
             }
             else
             {
-                transform.rotation = new Quaternion(0, 0, 0, 0);
+                transform.rotation = Quaternion.identity;
             }
 
         }

@@ -20,7 +20,7 @@ public class SchoolDropper : MonoBehaviour
             float ran = Random.Range( maxX, minX);
             float ranSpeed = Random.Range(2.01f, 3f);
             Vector3 spawn = new Vector3(ran, this.transform.position.y, this.transform.position.z);
-            Quaternion quat = new Quaternion(0,0,0,0);
+            Quaternion quat = Quaternion.identity;
             GameObject gameobj  = Instantiate(pupil[0], spawn, quat);
             gameobj.transform.parent = this.transform.parent.Find("NPCS");
             // Every pupil gets the sibling transforms "1T" then "2T" as targets, so the parent
@@ -35,7 +35,7 @@ public class SchoolDropper : MonoBehaviour
             // The second group's minimum speed is 1.5 against 2.01 for the first.
             float ranSpeed = Random.Range(1.5f, 3f);
             Vector3 spawn = new Vector3(ran, this.transform.position.y,this.transform.position.z);
-            Quaternion quat = new Quaternion(0,0,0,0);
+            Quaternion quat = Quaternion.identity;
             GameObject gameobj =  Instantiate(pupil[1], spawn, quat);
              
             gameobj.transform.parent = this.transform.parent.Find("NPCS");

@@ -16,7 +16,7 @@ public class SpawnBoars : MonoBehaviour
         boar = Resources.Load<GameObject>("Boar");
         for (int i = 0; i<4; i++){
             Vector3 pos = new Vector3(Random.Range(targ[0].position.x,targ[1].position.x),-2.5f,0);
-            GameObject babayaga = Instantiate(boar, pos, new Quaternion(0,0,0,0));
+            GameObject babayaga = Instantiate(boar, pos, Quaternion.identity);
             babayaga.transform.SetParent(this.gameObject.transform);
         }
         StartCoroutine(spawn(5));
@@ -36,7 +36,7 @@ public class SpawnBoars : MonoBehaviour
             }
             if (boarcount < 4){
                 Vector3 pos = new Vector3(Random.Range(targ[0].position.x,targ[1].position.x),-2.5f,0);
-                GameObject babayaga = Instantiate(boar, pos, new Quaternion(0,0,0,0));
+                GameObject babayaga = Instantiate(boar, pos, Quaternion.identity);
                 babayaga.transform.SetParent(this.gameObject.transform);
             }
          }

@@ -123,8 +123,10 @@ public class ActorTests : WorldTest
         Assert.Equal(250, boar.hp);
         Assert.False(boar.attack);
 
+        ps.transform.position = new Vector3(-3, -2.5f, 0);
         boar.hp = 0;
         Engine.Step();
+        Assert.False(boar.attack);
         Assert.Equal(1, ps.inventory.GetComponent<Inventory>().items[5]);
         Engine.Run(4.9f);
         Assert.True(root != null);
@@ -268,7 +270,7 @@ public class ActorTests : WorldTest
     {
         var boss = Boss(out var ps);
         Assert.Equal(1000, boss.hp);
-        Engine.Run(5);
+        Engine.Run(8);
         Assert.Equal(8, boss.transform.position.x, 0);
         Engine.Run(1.1f);
         Assert.Same(boss.shoot, boss.GetComponent<SpriteRenderer>().sprite);
@@ -287,6 +289,10 @@ public class ActorTests : WorldTest
         int thrown = All<Rigidbody2D>().Count(r => r.name == "Grenade(Clone)");
         Engine.Run(1);
         Assert.True(All<Rigidbody2D>().Count(r => r.name == "Grenade(Clone)") <= thrown);
+        boss.hp = 30;
+        float x = boss.transform.position.x;
+        Engine.Run(1);
+        Assert.Equal(x - 0.25f, boss.transform.position.x, 1);
     }
 
     [Theory] // J20: the charge kills a living player; a dead boss only dies; either way it pays once
@@ -298,6 +304,7 @@ public class ActorTests : WorldTest
         var gm = Find("_GM").GetComponent<AudioSource>();
         var song = gm.clip;
         gm.clip = new AudioClip();
+        ps.transform.position = new Vector3(11.5f, 0, 0);
         boss.hp = hp;
         Engine.Run(2);
         Assert.Equal(kills, ps.youdied.GetComponent<Animator>().GetBool("Fade"));
