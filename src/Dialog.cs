@@ -114,7 +114,9 @@ public class Dialog : MonoBehaviour
 
         yield return new WaitForSeconds(0.05f);
 
-        
+        // Set before the chaining below, so a chained message keeps cantype false while it types.
+        go.GetComponent<Merchant>().cantype = true;
+
         // For the merchant, only the exalted case chains another sentence, and it always uses
         // messages[2] rather than messageturn.
         if (go.transform.parent.name == "MerchantCharacter")
@@ -135,11 +137,6 @@ public class Dialog : MonoBehaviour
             // messages.Count, so an empty list chains nothing.
             StartCoroutine(GameObject.Find("_GM").GetComponent<Dialog>().Message(go.GetComponent<Merchant>().messages[go.GetComponent<Merchant>().messageturn], go));
         }
-
-
-      
-        go.GetComponent<Merchant>().cantype = true;
-
     }
 
 

@@ -52,9 +52,8 @@ public class GoatQuestTurnIn : MonoBehaviour
 
 
 
-        // goats counts trigger entries, not distinct goats, so one goat leaving and re-entering
-        // counts twice.
-        if (goats.Count >= 5)
+        // goats holds distinct goats, and the payout waits until the player has entered.
+        if (goats.Count >= 5 && plr != null)
         {
 
             // Reward and state changes run once because the object destroys itself at the end of
@@ -101,8 +100,8 @@ public class GoatQuestTurnIn : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        // Any collider whose name contains "Goat" counts.
-        if(collision.name.Contains("Goat"))
+        // Any collider whose name contains "Goat" counts, each once.
+        if(collision.name.Contains("Goat") && !goats.Contains(collision.gameObject))
         {
             goats.Add(collision.gameObject);      
            

@@ -85,9 +85,10 @@ public class OpenDoor : MonoBehaviour
         triggerEntered = false;
         text.enabled = false;
         text.transform.parent.Find("Locked").GetComponent<Text>().enabled = false;
-        if (other.name == "MainCharacter")
+        // The player is kept while a transition runs, so the move after the fade still finds it.
+        if (other.name == "MainCharacter" && canentertimer)
         {
-            plr = other.gameObject;
+            plr = null;
         }
     }
     /// <summary>

@@ -27,6 +27,8 @@ public class ShiftSong : MonoBehaviour
     void OnTriggerEnter2D(Collider2D collision)
     {
         if (collision.name == "MainCharacter"){
+            // A fade still running is stopped, so two fades never work against each other.
+            StopAllCoroutines();
             // Entering while clip plays switches back to the saved background song.
             if (gm.clip != clip){
                 StartCoroutine(Change(clip));

@@ -120,6 +120,12 @@ public class TalkTests : WorldTest
         goats[1].Capture();
         Engine.Step();
         Assert.Equal("Pick up five goats and return them to the imam. 2/5", quest.currentquest.text);
+        for (int i = 0; i < 10; i++)
+        {
+            goats[4].transform.position = new Vector3(i % 2 == 0 ? 20 : 40, 0, 0);
+            Engine.Step();
+        }
+        Assert.Equal(0, ps.inventory.GetComponent<Inventory>().money);
         foreach (var goat in goats) goat.Capture();
         Engine.Run(3);
         Assert.Equal(1000, ps.inventory.GetComponent<Inventory>().money);
@@ -184,6 +190,7 @@ public class TalkTests : WorldTest
         Click();
         Engine.Run(0.2f);
         Assert.Equal("Buy?", merchant.text.text);
+        Assert.False(merchant.cantype);
         Tap(KeyCode.Alpha1);
         Assert.True(ps.Shop.enabled);
         Assert.False(merchant.dialogwindow.enabled);
@@ -245,6 +252,10 @@ public class TalkTests : WorldTest
         ps.transform.position = new Vector3(0, 0, 0);
         Engine.Step();
         door.Unlock();
+        Shot("Untagged", 10);
+        Tap(KeyCode.E);
+        Engine.Run(1.1f);
+        Assert.Equal(0, ps.transform.position.x);
         ps.transform.position = new Vector3(10, 0, 0);
         Engine.Step();
         Assert.True(door.text.enabled);
@@ -303,6 +314,16 @@ public class TalkTests : WorldTest
         ps.transform.position = new Vector3(10, 0, 0);
         Engine.Run(4.1f);
         Assert.Same(first, music.clip);
+        for (int i = 0; i < 2; i++)
+        {
+            ps.transform.position = new Vector3(0, 0, 0);
+            Engine.Step();
+            ps.transform.position = new Vector3(10, 0, 0);
+            Engine.Run(3);
+        }
+        Engine.Run(1.1f);
+        Assert.Same(first, music.clip);
+        Assert.Equal(1, music.volume);
     }
 
     [Fact] // J42: LevelChanger loads only from the menu; quit, resolution, volume
