@@ -5,8 +5,11 @@ public class FloorDetect : MonoBehaviour
     private void OnTriggerEnter2D(Collider2D collision)
     {
 
-        // Any contact enables jumping, without the Floor tag check the other two handlers make.
-        transform.parent.GetComponent<PlayerScript>().canjump = true;
+        // Like the other two handlers, only a Floor contact enables jumping.
+        if (collision.tag == "Floor")
+        {
+            transform.parent.GetComponent<PlayerScript>().canjump = true;
+        }
 
         
     }

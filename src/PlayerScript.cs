@@ -6,8 +6,8 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Drives the player: movement, jumping, the Escape menu, weapon scrolling, melee skills, UZI fire
-/// and reload, and death with respawn. Most input is read in FixedUpdate, so a GetKeyDown press can
-/// be missed when no physics step runs in that frame.
+/// and reload, and death with respawn. Most input is read in FixedUpdate; key presses are caught in
+/// Update and kept for the next physics step, so none is missed in a frame without one.
 /// </summary>
 public class PlayerScript : MonoBehaviour
 {
@@ -76,6 +76,7 @@ public class PlayerScript : MonoBehaviour
 
     AudioSource reloadsound;
     float alpha;
+    List<KeyCode> pressed = new List<KeyCode>();
     private void Awake()
     {
         // Mana starts full at 100, which is also the ceiling SwingOff refills toward.
@@ -98,6 +99,14 @@ public class PlayerScript : MonoBehaviour
         reloadsound = gameObject.GetComponent<AudioSource>();
         canshoot = true;
     }
+    void Update()
+    {
+        foreach (KeyCode key in new[] { KeyCode.Escape, KeyCode.W, KeyCode.B, KeyCode.Alpha1, KeyCode.Alpha2, KeyCode.Alpha3 })
+        {
+            if (Input.GetKeyDown(key))
+                pressed.Add(key);
+        }
+    }
     private void FixedUpdate()
     {
         // Keeps only the Y angle so physics contacts never tip the player over on X or Z.
@@ -106,7 +115,7 @@ public class PlayerScript : MonoBehaviour
 
         // Opening shows only the Button and Image children. Closing walks every child and resets
         // each one, so every child needs either an Animator or an Image.
-        if(Input.GetKeyDown(KeyCode.Escape))
+        if(pressed.Contains(KeyCode.Escape))
         {
             if(!MenuOpen)
             {
@@ -171,7 +180,7 @@ public class PlayerScript : MonoBehaviour
         }
         // canjump is only cleared here. It has to be set back to true from outside this script,
         // because OnCollisionEnter2D only resets the animator.
-        if (Input.GetKeyDown(KeyCode.W) & canjump & !dead)
+        if (pressed.Contains(KeyCode.W) & canjump & !dead)
         {
             canjump = false;
             anim.SetTrigger(Jump);
@@ -216,21 +225,21 @@ public class PlayerScript : MonoBehaviour
                 }
                 // Throw needs at least 50 mana. It is only checked here and spent later in
                 // ThrowOff when the animation event fires.
-                if (Input.GetKeyDown(KeyCode.Alpha1) && !anim.GetBool(throw1) && (mana - throwcost >= 0) && throwcd)
+                if (pressed.Contains(KeyCode.Alpha1) && !anim.GetBool(throw1) && (mana - throwcost >= 0) && throwcd)
                 {
 
                     anim.SetTrigger(throw1);
                 }
-                // Explode checks that 15 mana is available but never deducts it. The 40 second
-                // cooldown is what limits it.
-                if (Input.GetKeyDown(KeyCode.Alpha2) && (mana - explodecost >= 0) && explodecd)
+                // Explode needs and spends 15 mana, then waits out its 40 second cooldown.
+                if (pressed.Contains(KeyCode.Alpha2) && (mana - explodecost >= 0) && explodecd)
                 {
                     KnockBack();
+                    mana -= explodecost;
                     explodecd = false;
                     StartCoroutine(ExplodeCD(40));
 
                 }
-                if(Input.GetKeyDown(KeyCode.Alpha3))
+                if(pressed.Contains(KeyCode.Alpha3))
                 {
                     anim.SetTrigger(ult);
 
@@ -245,14 +254,14 @@ public class PlayerScript : MonoBehaviour
         if (Input.GetKey(KeyCode.R) && readyreload < Time.time)
         {
             // Reload starts if any slot is below its magazine size (50, 30, 1), yet Notrelaoding
-            // only refills the UZI.
+            // only refills a UZI below 50.
             if (ammo[0] < 50 || ammo[1] < 30 || ammo[2] < 1)
             {
                 StartCoroutine(Notrelaoding());
             }
         }
 
-        if (!dialogopen.GetComponent<Animator>().GetBool("IsOpen") && !Shop.enabled && Input.GetKeyDown("b"))
+        if (!dialogopen.GetComponent<Animator>().GetBool("IsOpen") && !Shop.enabled && pressed.Contains(KeyCode.B))
         {
             if (inventory.enabled)
             {
@@ -440,6 +449,7 @@ public class PlayerScript : MonoBehaviour
         {
             StartCoroutine(Die());
         }
+        pressed.Clear();
     }
     /// <summary>
     /// minus picks the slot relative to wpnindex: 1 is the current weapon's slot, 0 is the slot at
@@ -551,17 +561,16 @@ public class PlayerScript : MonoBehaviour
         explodecd = true;
     }
     /// <summary>
-    /// Pushes over 10 ticks, each spaced 0.01 s apart. The magnitude shrinks by (force-i)/force:
-    /// with force 30, tick 9 pushes 21/30 as hard as tick 0. It is also multiplied by Time.time, so
-    /// the push grows the longer the game has been running.
+    /// Pushes over 10 ticks, each spaced 0.01 s apart. The magnitude shrinks by (|force|-i)/|force|:
+    /// with force 30 or -30, tick 9 pushes 21/30 as hard as tick 0.
     /// </summary>
     IEnumerator KnockBackForce(float force, Rigidbody2D obj)
     {
         for (int i = 0; i < 10; i++)
         {
-            Vector2 dir = new Vector2(-(force * ((force - i) / force)), 0);
+            Vector2 dir = new Vector2(-(force * ((Mathf.Abs(force) - i) / Mathf.Abs(force))), 0);
 
-            obj.AddForce(dir * Time.time);
+            obj.AddForce(dir);
             yield return new WaitForSeconds(0.01f);
         }
     }
@@ -573,7 +582,7 @@ public class PlayerScript : MonoBehaviour
         if (!isreloading)
         {
             isreloading = true;
-            if (lastwpn != null && lastwpn.name == "UZI")
+            if (lastwpn != null && lastwpn.name == "UZI" && ammo[0] < 50)
             {
                 if (maxammo[0] > 0)
                 {

@@ -258,7 +258,7 @@ public class PlayerTests : GameTest
         Tap(KeyCode.Alpha2);
         Engine.Run(0.2f);
         Assert.True(right.GetComponent<Rigidbody2D>().velocity.x > 0);
-        Assert.True(left.GetComponent<Rigidbody2D>().velocity.x < 0);
+        Assert.Equal(-5.1f, left.GetComponent<Rigidbody2D>().velocity.x, 1);
         Assert.Equal(0, boss.GetComponent<Rigidbody2D>().velocity.x);
         Assert.InRange(right.hp, 24, 28);
         Assert.InRange(boss.hp, 24, 28);

@@ -129,6 +129,7 @@ namespace UnityEngine
     {
         public const float Rad2Deg = 57.29578f;
         public static float Atan2(float y, float x) => MathF.Atan2(y, x);
+        public static float Abs(float f) => MathF.Abs(f);
     }
 
     public static class Random
