@@ -56,9 +56,8 @@ public class BulletScript : MonoBehaviour
                     }
                     else
                     {
-                        // Fallback for a boar, whose script sits on the first child. GetChild
-                        // throws if the collider has no children.
-                        if (collision.transform.GetChild(0).GetComponent<BoarScript>() != null)
+                        // Fallback for a boar, whose script sits on the first child.
+                        if (collision.transform.childCount > 0 && collision.transform.GetChild(0).GetComponent<BoarScript>() != null)
                         {
                             collision.transform.GetChild(0).GetComponent<BoarScript>().hp -= damage;
                         }

@@ -28,9 +28,9 @@ public class CatchBullet : MonoBehaviour {
             explosion = Instantiate(exp, other.transform.position, other.transform.rotation);
             Destroy(other.gameObject);
 
-            // explosion is a single field, so a second rocket within the fade replaces it, and
-            // both coroutines then act on the newer object.
-            StartCoroutine(Explosive());
+            // Each coroutine gets its own explosion, so a second rocket within the fade does not
+            // take over the first one's.
+            StartCoroutine(Explosive(explosion));
         }
     }
 
@@ -38,7 +38,7 @@ public class CatchBullet : MonoBehaviour {
     /// Plays the blast, hides its sprite after 0.2 s, then fades the volume by 0.1 every 0.1 s,
     /// about 1 s from full, before destroying it.
     /// </summary>
-    IEnumerator Explosive()
+    IEnumerator Explosive(GameObject explosion)
     {
         explosion.GetComponent<AudioSource>().Play();
         yield return new WaitForSeconds(0.2f);

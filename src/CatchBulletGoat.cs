@@ -27,9 +27,8 @@ public class CatchBulletGoat : MonoBehaviour
             explosion = Instantiate(exp, other.transform.position, other.transform.rotation);
             Destroy(other.gameObject);
 
-            // The explosion field is shared, so overlapping rockets make both coroutines act on
-            // the latest explosion.
-            StartCoroutine(Explosive());
+            // Each coroutine gets its own explosion, so overlapping rockets fade and destroy both.
+            StartCoroutine(Explosive(explosion));
         }
     }
 
@@ -37,7 +36,7 @@ public class CatchBulletGoat : MonoBehaviour
     /// The destroy check sits inside the loop. Once volume reaches 0 the object is destroyed, and
     /// the loop condition reads a destroyed object.
     /// </summary>
-    IEnumerator Explosive()
+    IEnumerator Explosive(GameObject explosion)
     {
         explosion.GetComponent<AudioSource>().Play();
         yield return new WaitForSeconds(0.2f);

@@ -40,14 +40,14 @@ public class CatchBulletStudent : MonoBehaviour {
             explosion = Instantiate(exp, other.transform.position, other.transform.rotation);
             Destroy(other.gameObject);
 
-            StartCoroutine(Explosive());
+            StartCoroutine(Explosive(explosion));
         }
     }
 
     /// <summary>
     /// Audio fades by 0.1 steps, so the explosion lives about 1.2 s from full volume.
     /// </summary>
-    IEnumerator Explosive()
+    IEnumerator Explosive(GameObject explosion)
     {
         explosion.GetComponent<AudioSource>().Play();
         yield return new WaitForSeconds(0.2f);

@@ -15,7 +15,9 @@ public class HudTests : WorldTest
         var boar = pen.transform.GetChild(2);
         var wall = Scenes.Make("Wall", null, "Untagged", 0, 30);
         Scenes.Box(wall, 1, 1, false);
-        var targets = new Component[] { boar, soldier, wall.transform };
+        var zone = Scenes.Make("Zone", null, "Enemy", 0, 60);
+        Scenes.Box(zone, 1, 1, true);
+        var targets = new Component[] { boar, soldier, wall.transform, zone.transform };
         foreach (var target in targets)
         {
             var bullet = Object.Instantiate(Find("MainCharacter").GetComponent<PlayerScript>().bullet, target.transform.position, Quaternion.identity);
