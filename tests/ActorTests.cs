@@ -106,6 +106,7 @@ public class ActorTests : WorldTest
         var root = boar.transform.parent;
         Assert.Equal(250, boar.hp);
         Assert.Equal(3, boar.speed);
+        root.position = new Vector3(0, -2.5f, 0);
         float x = root.position.x;
         Engine.Step();
         float dx = root.position.x - x;
