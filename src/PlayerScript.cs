@@ -77,6 +77,7 @@ public class PlayerScript : MonoBehaviour
     AudioSource reloadsound;
     float alpha;
     List<KeyCode> pressed = new List<KeyCode>();
+    static readonly KeyCode[] pressKeys = { KeyCode.Escape, KeyCode.W, KeyCode.B, KeyCode.Alpha1, KeyCode.Alpha2, KeyCode.Alpha3 };
     private void Awake()
     {
         // Mana starts full at 100, which is also the ceiling SwingOff refills toward.
@@ -101,7 +102,7 @@ public class PlayerScript : MonoBehaviour
     }
     void Update()
     {
-        foreach (KeyCode key in new[] { KeyCode.Escape, KeyCode.W, KeyCode.B, KeyCode.Alpha1, KeyCode.Alpha2, KeyCode.Alpha3 })
+        foreach (KeyCode key in pressKeys)
         {
             if (Input.GetKeyDown(key))
                 pressed.Add(key);
