@@ -38,8 +38,7 @@ public class AI : MonoBehaviour
         player = GameObject.FindGameObjectWithTag("Player");
         if (hp > 0)
         {
-            bool cond = gameObject.name == "UFO";
-            if (cond)
+            if (gameObject.name == "UFO")
             {
                 // A new coroutine starts every frame, so many overlapping moves run at once, each
                 // one 1.5 s after its frame.
@@ -98,8 +97,7 @@ public class AI : MonoBehaviour
         // Each enemy lowers the wave's alive count exactly once, because Death runs only once.
         gm.GetComponent<Waves>().alive -= 1;
         gameObject.GetComponent<BoxCollider2D>().enabled = false;
-        bool cond = gameObject.name == "UFO";
-        if (cond)
+        if (gameObject.name == "UFO")
         {
             // Releases the vertical freeze so a dead UFO falls during the 2 s before it is
             // destroyed.
@@ -112,8 +110,7 @@ public class AI : MonoBehaviour
     void ammo()
     {
         System.Random rnd = new System.Random();
-        bool cond = gameObject.name == "UFO";
-        if (cond)
+        if (gameObject.name == "UFO")
         {
             // Next's upper bound is exclusive: a UFO rolls 1..3 and drops ammo on 2 or a medkit on
             // 3 (2 in 3 chance). Other enemies roll 1..14, so each item drops with 1 in 14 chance.
@@ -140,8 +137,7 @@ public class AI : MonoBehaviour
     IEnumerator Startoffset()
     {
         yield return new WaitForSeconds(1.5f);
-        bool cond = player.transform.position.x > transform.parent.transform.position.x;
-        if (cond)
+        if (player.transform.position.x > transform.parent.transform.position.x)
         {
             yield return new WaitForSeconds(0.05f);
             transform.parent.transform.position += new Vector3(0.025f, 0, 0);
@@ -149,8 +145,7 @@ public class AI : MonoBehaviour
         }
         else
         {
-            bool cond2 = player.transform.position.x <= transform.parent.transform.position.x;
-            if (cond2)
+            if (player.transform.position.x <= transform.parent.transform.position.x)
             {
                 yield return new WaitForSeconds(0.05f);
                 transform.parent.transform.position -= new Vector3(0.025f, 0, 0);

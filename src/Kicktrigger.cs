@@ -24,7 +24,6 @@ public class Kicktrigger : MonoBehaviour
     /// </summary>
     private void OnTriggerStay2D(Collider2D collision)
     {
-        float waiting = gameObject.transform.parent.GetComponent<PlayerScript>().oneattime;
         Transform parent = gameObject.transform.parent;
         if(collision.tag == "Enemy" && anim.GetBool(Kick) == true && Time.time > gameObject.transform.parent.GetComponent<PlayerScript>().oneattime) ///Enemy kicking
         {

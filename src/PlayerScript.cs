@@ -517,8 +517,7 @@ public class PlayerScript : MonoBehaviour
     /// </summary>
     public void KnockBack()
     {
-        List<Rigidbody2D> rbs = new List<Rigidbody2D>();
-        rbs = transform.Find("ExplodeArrayTriggerObject").GetComponent<KnockBackArray>().knockbackobj;
+        List<Rigidbody2D> rbs = transform.Find("ExplodeArrayTriggerObject").GetComponent<KnockBackArray>().knockbackobj;
         for (int i = 0; i < rbs.Count; i++)
         {
             float force = 30;

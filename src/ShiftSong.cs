@@ -33,9 +33,8 @@ public class ShiftSong : MonoBehaviour
             if (gm.clip != clip){
                 StartCoroutine(Change(clip));
             } else {
-                AudioClip aud = clip;
-                gm.clip = aud;
-                if (aud!=null){
+                gm.clip = clip;
+                if (clip!=null){
                     StartCoroutine(Change(bgsong));
                }
             }
