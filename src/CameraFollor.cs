@@ -34,14 +34,14 @@ public class CameraFollor : MonoBehaviour
             ui.transform.Find("Leaves").GetComponent<Canvas>().enabled = false;
             // x snaps to the player first, so the MoveTowards that follows moves only y, at 1 unit
             // per second.
-            transform.position = new Vector3(plr.transform.position.x, transform.position.y, -10);
-            transform.position = Vector3.MoveTowards(transform.position, new Vector3(plr.transform.position.x, 0, -10), 1 * Time.deltaTime);
+            transform.position = new Vector3(plr.transform.position.x, transform.position.y, posZ);
+            transform.position = Vector3.MoveTowards(transform.position, new Vector3(plr.transform.position.x, 0, posZ), 1 * Time.deltaTime);
         }
         else
         {
             ui.transform.Find("Leaves").GetComponent<Canvas>().enabled = true;
-            transform.position = new Vector3(plr.transform.position.x, transform.position.y, -10);
-            transform.position = Vector3.MoveTowards(transform.position, new Vector3(plr.transform.position.x, posY, -10), 1 * Time.deltaTime);
+            transform.position = new Vector3(plr.transform.position.x, transform.position.y, posZ);
+            transform.position = Vector3.MoveTowards(transform.position, new Vector3(plr.transform.position.x, posY, posZ), 1 * Time.deltaTime);
         }
 
     }
