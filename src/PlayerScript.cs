@@ -254,11 +254,11 @@ public class PlayerScript : MonoBehaviour
         }
         if (Input.GetKey(KeyCode.R) && readyreload < Time.time)
         {
-            // Reload starts if any slot is below its magazine size (50, 30, 1), yet Notrelaoding
+            // A reload starts if any slot is below its magazine size (50, 30, 1), yet Reload
             // only refills a UZI below 50.
             if (ammo[0] < 50 || ammo[1] < 30 || ammo[2] < 1)
             {
-                StartCoroutine(Notrelaoding());
+                StartCoroutine(Reload());
             }
         }
 
@@ -577,7 +577,7 @@ public class PlayerScript : MonoBehaviour
     /// <summary>
     /// isreloading blocks overlapping reloads and weapon scrolling for the 2 s wait.
     /// </summary>
-    IEnumerator Notrelaoding()
+    IEnumerator Reload()
     {
         if (!isreloading)
         {
