@@ -70,7 +70,7 @@ public class Merchant : MonoBehaviour
                             exit = false;
                         }
                         // Applies the new state to the window and starts or stops the message.
-                        Inventory(open);
+                        ShowDialog(open);
                     }    
                 }
 
@@ -118,7 +118,7 @@ public class Merchant : MonoBehaviour
             
     }
     //Dialog System
-    void Inventory(bool open)
+    void ShowDialog(bool open)
     {
         dialogwindow.enabled = open;
         characterimg.enabled = open;
