@@ -70,16 +70,16 @@ public class GoatQuestTurnIn : MonoBehaviour
 
             // Sivrin's stage goes up by one, so the change to stage 2 unlocks the Järnrör handoff
             // in DialogueManager.
-            Transform i = GameObject.FindGameObjectWithTag("Sivrin").transform;
+            Transform sivrin = GameObject.FindGameObjectWithTag("Sivrin").transform;
 
-            i.GetChild(0).GetComponent<DialogueTrigger>().dialogueset += 1;
-            i.GetChild(0).GetComponent<DialogueTrigger>().dialogue.sentences.Clear();
+            sivrin.GetChild(0).GetComponent<DialogueTrigger>().dialogueset += 1;
+            sivrin.GetChild(0).GetComponent<DialogueTrigger>().dialogue.sentences.Clear();
 
 
-            i.GetChild(0).GetComponent<DialogueTrigger>().dialogue.sentences.Add("Thank you for helping us out with the furious muslims. We couldn't do it without you.");
-            i.GetChild(0).GetComponent<DialogueTrigger>().dialogue.sentences.Add("I therefore give you this powerful artifact, The Järnör. Use it to defeat the most fierce enemies in this universe. But beware this artifact can cause a lot of trouble.");
-            i.GetChild(0).GetComponent<DialogueTrigger>().dialogue.sentences.Add("This weapon can be upgraded the more you progress in the game.");
-            i.GetChild(0).GetComponent<DialogueTrigger>().dialogue.sentences.Add("Go to the forest and kill some infected wild boars. Collect five tusks and return them to me. Don't ask any questions.");
+            sivrin.GetChild(0).GetComponent<DialogueTrigger>().dialogue.sentences.Add("Thank you for helping us out with the furious muslims. We couldn't do it without you.");
+            sivrin.GetChild(0).GetComponent<DialogueTrigger>().dialogue.sentences.Add("I therefore give you this powerful artifact, The Järnör. Use it to defeat the most fierce enemies in this universe. But beware this artifact can cause a lot of trouble.");
+            sivrin.GetChild(0).GetComponent<DialogueTrigger>().dialogue.sentences.Add("This weapon can be upgraded the more you progress in the game.");
+            sivrin.GetChild(0).GetComponent<DialogueTrigger>().dialogue.sentences.Add("Go to the forest and kill some infected wild boars. Collect five tusks and return them to me. Don't ask any questions.");
 
 
             // Destroys the sibling goats so they cannot be counted again.
