@@ -11,7 +11,7 @@ public class ActorTests : WorldTest
         var waves = Find("_GM").GetComponent<Waves>();
         var ai = Enemy(6);
         ai.speed = 2;
-        Object.Instantiate(Scenes.AmmoBox(), new Vector3(5, 0, 0), Quaternion.identity); // issue 15: loot does not hold it
+        Object.Instantiate(Scenes.AmmoBox(), new Vector3(5, 0, 0), Quaternion.identity); // loot does not hold it
         Engine.Run(1);
         Assert.Equal(4, ai.transform.position.x, 1);
         Assert.Same(ai.s1, ai.GetComponent<SpriteRenderer>().sprite);

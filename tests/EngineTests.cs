@@ -5,7 +5,7 @@ using Xunit;
 
 public class EngineTests : GameTest
 {
-    [Fact] // J42, issues 2 and 15: the dropper's clones appear one per 0.5 s from 1 s on, near its x, and fall
+    [Fact] // J42: the dropper's clones appear one per 0.5 s from 1 s on, near its x, and fall
     public void MainMenuDropperDropsAmmoClones()
     {
         var dropper = new GameObject("Dropper");
@@ -20,7 +20,7 @@ public class EngineTests : GameTest
         Assert.All(drops, d => Assert.NotNull(d.GetComponent<PickUp>()));
     }
 
-    [Fact] // J27, issue 3: a real bullet flies by its velocity into an enemy
+    [Fact] // J27: a real bullet flies by its velocity into an enemy
     public void BulletFlyingIntoEnemyHurtsItAndGoes()
     {
         Arena();
@@ -34,7 +34,7 @@ public class EngineTests : GameTest
         Assert.Equal(Color.yellow, Popups().Single().color);
     }
 
-    [Fact] // J34, issue 3: walking into a med kit heals and removes it
+    [Fact] // J34: walking into a med kit heals and removes it
     public void PlayerWalkingIntoMedsIsHealed()
     {
         var ps = Arena();
@@ -46,7 +46,7 @@ public class EngineTests : GameTest
         Assert.True(meds == null);
     }
 
-    [Fact] // J2, issue 3: Stay keeps canjump while on the floor, Exit clears it on leaving
+    [Fact] // J2: Stay keeps canjump while on the floor, Exit clears it on leaving
     public void FloorDetectStayAndExit()
     {
         var ps = Arena();
@@ -58,7 +58,7 @@ public class EngineTests : GameTest
         Assert.False(ps.canjump);
     }
 
-    [Fact] // J42, issue 4: the Start button fades in, loads FirstScene, fades out, once
+    [Fact] // J42: the Start button fades in, loads FirstScene, fades out, once
     public void StartButtonLoadsFirstSceneOnce()
     {
         Scenes.Register();

@@ -256,7 +256,7 @@ public class HudTests : WorldTest
         Assert.Equal(9, shop.inventory.GetComponent<Inventory>().money);
     }
 
-    [Fact] // J34, issue 15: an ammo box lands, the player walks into it and it fills one slot; a med kit heals at most to maxHP
+    [Fact] // J34: an ammo box lands, the player walks into it and it fills one slot; a med kit heals at most to maxHP
     public void PickupsFillAmmoAndCapHealing()
     {
         var ps = Arena();
